@@ -42,7 +42,18 @@ public class SettingPrepaidEditTests
 
     static string Text(IDocument doc, string id) => doc.GetElementById(id).TextContent;
 
-    static void Fill(IDocument doc, string id, string value) => ((IHtmlInputElement)doc.GetElementById(id)).Value = value;
+    static IHtmlInputElement Input(IDocument doc, string id) => (IHtmlInputElement)doc.GetElementById(id);
+
+    static void Fill(IDocument doc, string id, string value) => Input(doc, id).Value = value;
+
+    // Fills the setting fields as staff would; member is the radio item's index (0 "Yes", 1 "No").
+    static void FillSetting(IDocument doc, string amount, string days, string expireDate, int member)
+    {
+        Fill(doc, "tbAddPrepaidAmount", amount);
+        Fill(doc, "tbExpireDateAfterCreate", days);
+        Fill(doc, "alt_ExpireDate", expireDate);
+        Input(doc, "rblIsMember_" + member).IsChecked = true;
+    }
 
     // What the list's onchange script does: pick the item and post back with the list as event target.
     static Task<IDocument> Choose(IDocument doc, string list, string value)
@@ -69,10 +80,10 @@ public class SettingPrepaidEditTests
         var doc = await browser.OpenAsync(Page + "?Action=Add");
 
         Assert.Equal("Product Master Shop", Text(doc, "lbHeader_ProductMaster"));
-        Assert.Equal("Add Product Prepaid", ((IHtmlInputElement)doc.GetElementById("btnAddProductPrepaid")).Value);
+        Assert.Equal("Add Product Prepaid", Input(doc, "btnAddProductPrepaid").Value);
         Assert.Equal(new[] { "Select Product Master", "Branch", "Main Shop" }, Options(doc, "ddlProductMaster"));
         Assert.Equal(new[] { "Select Product Group" }, Options(doc, "ddlProductGroup"));
-        Assert.True(((IHtmlInputElement)doc.GetElementById("rblIsMember_1")).IsChecked);
+        Assert.True(Input(doc, "rblIsMember_1").IsChecked);
     }
 
     [Fact]
@@ -105,9 +116,7 @@ public class SettingPrepaidEditTests
     public async Task AddNeedsAnExpireDateThenInsertsTheSetting()
     {
         var doc = await SelectLatte();
-        Fill(doc, "tbAddPrepaidAmount", "250");
-        Fill(doc, "tbExpireDateAfterCreate", "15");
-        ((IHtmlInputElement)doc.GetElementById("rblIsMember_0")).IsChecked = true;
+        FillSetting(doc, "250", "15", "", 0);
 
         doc = await Click(doc, "btnAddProductPrepaid");
         Assert.Contains("alert('Please Select expire date.')", doc.Source.Text);
@@ -125,10 +134,10 @@ public class SettingPrepaidEditTests
         var doc = await browser.OpenAsync(Page + Edit);
 
         Assert.Equal("Mocha", Text(doc, "lbDetailProductName"));
-        Assert.Equal("500.00", ((IHtmlInputElement)doc.GetElementById("tbAddPrepaidAmount")).Value);
-        Assert.Equal("30", ((IHtmlInputElement)doc.GetElementById("tbExpireDateAfterCreate")).Value);
-        Assert.True(((IHtmlInputElement)doc.GetElementById("rblIsMember_0")).IsChecked);
-        Assert.Equal("2027-03-31", ((IHtmlInputElement)doc.GetElementById("alt_ExpireDate")).Value);
+        Assert.Equal("500.00", Input(doc, "tbAddPrepaidAmount").Value);
+        Assert.Equal("30", Input(doc, "tbExpireDateAfterCreate").Value);
+        Assert.True(Input(doc, "rblIsMember_0").IsChecked);
+        Assert.Equal("2027-03-31", Input(doc, "alt_ExpireDate").Value);
         Assert.Contains("$(\"#tbExpireDate\").datepicker(\"setDate\"", doc.Source.Text);
     }
 
@@ -136,10 +145,7 @@ public class SettingPrepaidEditTests
     public async Task UpdateSavesTheNewValues()
     {
         var doc = await browser.OpenAsync(Page + Edit);
-        Fill(doc, "tbAddPrepaidAmount", "1,750.00");
-        Fill(doc, "tbExpireDateAfterCreate", "45");
-        Fill(doc, "alt_ExpireDate", "2028-01-15");
-        ((IHtmlInputElement)doc.GetElementById("rblIsMember_1")).IsChecked = true;
+        FillSetting(doc, "1,750.00", "45", "2028-01-15", 1);
 
         doc = await Click(doc, "btnAddProductPrepaid");
 
