@@ -588,7 +588,15 @@ public partial class Preferences_SettingPrepaid_Edit : System.Web.UI.Page
 
         // The amount box may hold the "#,##0.00" text written by the edit loader. It is parsed
         // with the thread's current culture.
-        pricePrepaidAdd = Convert.ToDouble(tbAddPrepaidAmount.Text);
+        try
+        {
+            pricePrepaidAdd = Convert.ToDouble(tbAddPrepaidAmount.Text);
+        }
+        catch (Exception ex)
+        {
+            lbErrorMessage.Text += " - Parse Prepaid Amount Error : " + ex.ToString() + "<br>";
+            return;
+        }
         afterCreateExDate = tbExpireDateAfterCreate.Text;
 
 
@@ -642,6 +650,12 @@ public partial class Preferences_SettingPrepaid_Edit : System.Web.UI.Page
             else
             {
                 productID = ddlProduct.SelectedValue;
+                // "0" is the list's placeholder, not a product: nothing is saved for it.
+                if (productID.Equals("0"))
+                {
+                    Response.Write("<SCRIPT LANGUAGE=\"JAVASCRIPT\">alert('Please Select product.');</SCRIPT>");
+                    return;
+                }
                 // The column order here is positional: product id, amount, expire date, days after
                 // create, member flag, update time. It must match the productprepaidsetting
                 // table's column order.

@@ -145,6 +145,11 @@ public class SettingPrepaidEditTests
     public async Task UpdateSavesTheNewValues()
     {
         var doc = await browser.OpenAsync(Page + Edit);
+        FillSetting(doc, "", "45", "2028-01-15", 1);
+        doc = await Click(doc, "btnAddProductPrepaid");
+        Assert.Contains("Parse Prepaid Amount Error", Text(doc, "lbErrorMessage"));
+        Assert.Equal("500.0000\t2027-03-31\t30\t1", Setting(31));
+
         FillSetting(doc, "1,750.00", "45", "2028-01-15", 1);
 
         doc = await Click(doc, "btnAddProductPrepaid");
