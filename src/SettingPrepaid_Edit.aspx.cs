@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Text;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -59,7 +58,6 @@ public partial class Preferences_SettingPrepaid_Edit : System.Web.UI.Page
                     InitialWidget(Convert.ToInt32(Session["LangID"]), Convert.ToString(Request.QueryString["Action"]));
 
                     int LangID = Convert.ToInt32(Session["LangID"]);
-                    int productPageMasterLevelId = 0;
                     int productPageGroupId = 0;
                     int productPageDeptId = 0;
                     int productPageLevelId = 0;
@@ -431,7 +429,6 @@ public partial class Preferences_SettingPrepaid_Edit : System.Web.UI.Page
     /// </summary>
     private void RequestProductPrepaidByProductID(string action, string productId, int langId)
     {
-        StringBuilder htmlst = new StringBuilder();
         DataTable dt = new DataTable();
         string productCode = "";
         string productExDate = "";
