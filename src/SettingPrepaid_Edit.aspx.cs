@@ -521,7 +521,7 @@ public partial class Preferences_SettingPrepaid_Edit : System.Web.UI.Page
 
                     // The hidden field holds the stored date as yyyy-MM-dd. This client script
                     // copies it into the visible date picker once the page is ready.
-                    ScriptManager.RegisterStartupScript(this, this.GetType(), "SetTodayDateInDatePicket", "<script type='text/javascript'>$(function () { $(\"#tbExpireDate\").datepicker(\"setDate\", new Date($(\"[id$= alt_ExpireDate]\").attr(\"Value\"))); });</script>", false);
+                    ScriptManager.RegisterStartupScript(this, this.GetType(), "SetExpireDateInDatePicker", "<script type='text/javascript'>$(function () { $(\"#tbExpireDate\").datepicker(\"setDate\", new Date($(\"[id$= alt_ExpireDate]\").attr(\"Value\"))); });</script>", false);
                 }
             }
         }
